@@ -48,6 +48,8 @@ public class InAppHandler : MonoBehaviour
 
     private static bool initialized = false;
 
+    public string receiptVerificationUrl = "http://203.0.113.10/inapp/index.php/api/inapp/verify";
+
     private bool doneInit;
     private bool shownOnce;
 
@@ -285,7 +287,7 @@ public class InAppHandler : MonoBehaviour
         headers.Add("Content-Type", "application/json");
 
         var encoding = new System.Text.UTF8Encoding();
-        WWW api = new WWW("http://203.0.113.10/inapp/index.php/api/inapp/verify", encoding.GetBytes(jsonStr), headers);
+        WWW api = new WWW(receiptVerificationUrl, encoding.GetBytes(jsonStr), headers);
         StartCoroutine(WaitForRequest(api));
         return api;
     }
