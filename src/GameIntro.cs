@@ -26,7 +26,7 @@ public class GameIntro : MonoBehaviour
 		// "Tutorial:JoyStickMove".
 		Constants.EventStringTutorial="Tutorial";
 		GAManager.Instance.LogDesignEvent(Constants.EventStringTutorial);
-	
+		StartCoroutine (screen1Routine ());
 	}
 
 	void OnDisable ()
@@ -108,6 +108,7 @@ public class GameIntro : MonoBehaviour
 			isDone = true;
 			screen2.SetActive (false);
 			screen1.SetActive (false);
+			screen3.SetActive (true);
 			StartCoroutine (screen3RoutineFalse ());
 			fireButton.enabled = true;
 			Constants.EventStringTutorial=Constants.EventStringTutorial+":UseKnife";
