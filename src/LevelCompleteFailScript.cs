@@ -399,6 +399,8 @@ public class LevelCompleteFailScript : MonoBehaviour {
 			WinText.gameObject.SetActive(false);
 			btnRetry.SetActive(true);
 			btnContinue.SetActive(false);
+			SkipPrice.text = Constants.SkipPrice.ToString();
+			btnSkipLevel.SetActive(true);
 			FailText.SetActive(true);
 			WinText.gameObject.SetActive(false);
 			CoinsText.text = coinPoints.ToString();
@@ -424,6 +426,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 			FailText.gameObject.SetActive(false);
 			btnRetry.SetActive(false);
 			btnContinue.SetActive(true);
+			btnSkipLevel.SetActive(false);
 		}
 		// Rewards are added once for each time the screen is enabled, so re-enabling the screen
 		// grants them again.
@@ -539,10 +542,11 @@ public class LevelCompleteFailScript : MonoBehaviour {
 	}
     public void OnSkipLevel() {
 
-        // A strict greater-than check: a balance exactly equal to the price does not allow a skip,
-        // and a failed check changes nothing.
-        if (PreferenceManager.getPlayerCoins() > Constants.SkipPrice) {
+        // A balance that covers the price pays for the skip, which moves the stored level on as a
+        // win does; a failed check changes nothing.
+        if (PreferenceManager.getPlayerCoins() >= Constants.SkipPrice) {
             PreferenceManager.decrementPlayerCoins(Constants.SkipPrice);
+            ResultScreenSwitcher.moveLevelOn();
         } else {
             return;
         }

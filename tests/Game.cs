@@ -17,6 +17,7 @@ public static class Game
 		GoogleIAB.reset ();
 		Constants.reset ();
 		Constants.RATEUS_COUNTER = 0;
+		Constants.EventStringGamePlay = "";
 		typeof (InAppHandler).GetField ("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, false);
 		InAppHandler.areAdsDisabled = false;
 	}
