@@ -600,7 +600,7 @@ public class InAppHandler : MonoBehaviour
 
     public static void RestorePurchases()
     {
-
+        GoogleIAB.queryInventory(new string[] { InAppID_AdRemoval });
     }
 
     void purchaseSuccessfulEvent_iOS(string productID)

@@ -10,8 +10,11 @@ using UnityEngine;
 
 public static class Game
 {
+	static ReceiptServer server = new ReceiptServer ();
+
 	public static void Fresh ()
 	{
+		Scenes.receiptUrl = server.url;
 		UnityHost.Reset ();
 		UnityHost.sceneBuilder = Scenes.Build;
 		GoogleIAB.reset ();
@@ -27,6 +30,17 @@ public static class Game
 	{
 		UnityHost.LoadLevel (scene);
 		UnityHost.RunFrame (1f / 30f);
+	}
+
+	/// <summary>Runs frames, in real time, until done says so or the seconds are up; true when done.</summary>
+	public static bool Until (System.Func<bool> done, float seconds = 5f)
+	{
+		for (System.DateTime end = System.DateTime.Now.AddSeconds (seconds); System.DateTime.Now < end; System.Threading.Thread.Sleep (5)) {
+			UnityHost.RunFrame (1f / 30f);
+			if (done ())
+				return true;
+		}
+		return false;
 	}
 
 	/// <summary>The object of that name, active or not.</summary>
