@@ -104,7 +104,7 @@ public static class Scenes
 		player.gameObject.AddComponent<Collider> ();
 		player.controlScript = Wire (Add<PlayerControlScript> ("PlayerControlScript"));
 		player.controlScript.bloodSplat.SetActive (false);
-		At (Make ("Knife", true, "Weapon"), 0, 1, 1).AddComponent<Collider> ();
+		At (Make ("Knife", true, "Weapon"), 0, 1, 0).AddComponent<Collider> ().radius = 0.3f;
 
 		HudScript hud = Add<HudScript> ("HudScript", true, "Hud");
 		hud.switchHandler = Add<ResultScreenSwitcher> ("ResultScreenSwitcher");
@@ -166,13 +166,15 @@ public static class Scenes
 		Wire (Add<CheckPointGuns> ("CheckPointGuns"));
 	}
 
-	static EnemyScript Enemy (string name, bool rocket)
+	/// <summary>A pooled enemy, inactive until the spawn manager spawns it; without an agent it moves by the Simple mover.</summary>
+	public static EnemyScript Enemy (string name, bool rocket, bool onNavMesh = true)
 	{
 		GameObject go = Make (name, false, "enemy");
 		EnemyScript e = rocket ? go.AddComponent<EnemyCommandoScript> () : go.AddComponent<EnemyScript> ();
 		go.AddComponent<Collider> ();
 		go.AddComponent<Rigidbody> ();
-		go.AddComponent<NavMeshAgent> ();
+		if (onNavMesh)
+			go.AddComponent<NavMeshAgent> ();
 		e.anim = go.AddComponent<SoldierAnimScript> ();
 		HealthScript health = go.AddComponent<HealthScript> ();
 		health.renderObject = go.AddComponent<Renderer> ();

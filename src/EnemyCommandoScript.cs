@@ -40,11 +40,12 @@ public class EnemyCommandoScript : EnemyScript
 	}
 
 	/// <summary>
-	/// Replaces the base death handling, so spawn-point release and death sounds do not run for
-	/// this type.
+	/// The base death handling (spawn-point release, death sound, kill shot) plus the rocket kill
+	/// bonus.
 	/// </summary>
 	public override void playDeathAnimation ()
 	{
+		base.playDeathAnimation ();
 		// Adds a random bonus in the 8 to 12 range per rocket kill.
 		Constants.killBonus += Methods.getRandomNumber (8, 12);
 		Constants.kill_count_rocket++;

@@ -90,7 +90,6 @@ public class EnemyScript : MonoBehaviour
 		isFirstTime = true;
 		Constants.totalSpawn++;
 		isAttacked = false;
-		LMC.g_enemiesKilled++;
 		if (point != null) {
 			_point = point;
 			point.isUsed = true;
@@ -108,18 +107,17 @@ public class EnemyScript : MonoBehaviour
 		if (self == null)
 			self = gameObject.GetComponent<NavMeshAgent> ();
 
-		// The agent stays off from spawn, so moveToTargetNavMesh only sets a destination once
-		// something enables it.
-		self.enabled = false;
+		// Death turns the agent off; a new life turns it back on, so the movers can walk it.
+		if (self != null)
+			self.enabled = true;
 
-		// PointAtoB missions skip the player lookup, yet OnTriggerEnter, startFire and the PAB
-		// routines read playerScript and targetTransform, so those paths need them set some other
-		// way.
-		if (Constants.currentMissionType != Constants.MissionType.PointAtoB) {
-			target = GameObject.FindGameObjectWithTag ("Player");
-			targetTransform = target.transform;
-			playerScript = target.GetComponent< PlayerScript> ();
-		}
+		// OnTriggerEnter, startFire and the PAB routines read playerScript in every mission; in a
+		// PointAtoB mission the target is the exit.
+		target = GameObject.FindGameObjectWithTag ("Player");
+		targetTransform = target.transform;
+		playerScript = target.GetComponent< PlayerScript> ();
+		if (Constants.currentMissionType == Constants.MissionType.PointAtoB)
+			targetTransform = exitTransform;
 		stopDistance = pStopDistamce;
 		this.gameObject.collider.enabled = true;
 		isTUnit = pTUnit;
@@ -147,6 +145,25 @@ public class EnemyScript : MonoBehaviour
 		if (!PreferenceManager.getGameTutorialShowin ()) {
 			movementTime = 0.1f;
 		}
+		StartCoroutine ("startMovement");
+	}
+
+	/// <summary>
+	/// After movementTime the mover starts by name: the plane's, the PointAtoB one or the plain one,
+	/// NavMesh or Simple as stopMovement tells them apart.
+	/// </summary>
+	IEnumerator startMovement ()
+	{
+		yield return new WaitForSeconds (movementTime);
+		if (!isAlive)
+			yield break;
+		string mover = self != null ? "NavMesh" : "Simple";
+		if (isPlane)
+			StartCoroutine ("planeStraightRoutine");
+		else if (Constants.currentMissionType == Constants.MissionType.PointAtoB)
+			StartCoroutine ("PABmoveToTarget" + mover);
+		else
+			StartCoroutine ("moveToTarget" + mover);
 	}
 
 	/// <summary>
@@ -375,9 +392,8 @@ public class EnemyScript : MonoBehaviour
 						OnPositionReached ();
 					}
 					transform.LookAt (targetTransform.position);
-					// A knifed enemy does not restart firing from sight; every other stay frame
-					// calls startFiring again and starts a new startFire routine.
-					if (!isAttacked) {
+					// A knifed enemy does not restart firing from sight, nor does one already firing.
+					if (!isAttacked && !isFiring) {
 						startFiring ();
 					}
 				}
@@ -435,12 +451,10 @@ public class EnemyScript : MonoBehaviour
 
 		if (health <= 0) {
 
-			// This runs on every hit at or below zero health, even after death, unlike the
-			// counters guarded by isAlive below.
-			RunSneakSwitcher.GetInstance ().EnemyCount--;
-
 			// isAlive makes the death bookkeeping happen once per life.
 			if (isAlive) {
+				RunSneakSwitcher.GetInstance ().EnemyCount--;
+				LMC.g_enemiesKilled++;
 				LMC.g_enemyUnitsRemaining--;
 				Constants.UNITS_IN_SCENE--;
 				healthScript.enabled = false;

@@ -28,6 +28,8 @@ public class EnemySpawnManager : MonoBehaviour {
 			enemies[i].gameObject.SetActive (true);
 			bool isTUnit = missionType == Constants.MissionType.KillTUnit && enemies[i].unitId == unitToKill;
 			enemies[i].onSpawn (enemyHealth, stopDistance, isTUnit, exit, spawnPoints[i]);
+			if (enemies[i] is EnemyCommandoScript)
+				((EnemyCommandoScript)enemies[i]).onSpawn ();
 		}
 	}
 }
