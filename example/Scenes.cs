@@ -122,6 +122,8 @@ public static class Scenes
 		result.btnSkipLevel = Make ("btnSkipLevel", false);
 		result.MainScreen = Add<AnimateTweenUsingPositionArray> ("MainScreen");
 		result.MainScreen.positions = new Vector3[] { Vector3.zero, new Vector3 (0, 600, 0) };
+		result.DestroySections = new GameObject[] { Make ("Section1"), Make ("Section2"), Make ("Section3") };
+		result.DestroyText = new GameObject[] { Make ("SectionText1", false), Make ("SectionText2", false), Make ("SectionText3", false) };
 		Wire (result);
 		hud.switchHandler.resultScreen = result;
 		bar.LevelSelect.GetComponent<LevelSelection> ().levelCompletefail = result.gameObject;

@@ -14,8 +14,6 @@ namespace Prime31
 	{
 		public string productId;
 		public string orderId;
-		public string originalJson;
-		public string signature;
 		public override string ToString () { return "<GooglePurchase> " + productId + " " + orderId; }
 	}
 
@@ -81,7 +79,7 @@ namespace Prime31
 			string orderId = "order." + Guid.NewGuid ().ToString ("N");
 			string json = "{\"orderId\":\"" + orderId + "\",\"productId\":\"" + sku + "\",\"purchaseState\":0}";
 			string signature = Convert.ToBase64String (SHA256.HashData (Encoding.UTF8.GetBytes (json)));
-			owned.Add (new GooglePurchase { productId = sku, orderId = orderId, originalJson = json, signature = signature });
+			owned.Add (new GooglePurchase { productId = sku, orderId = orderId });
 			if (GoogleIABManager.purchaseCompleteAwaitingVerificationEvent != null)
 				GoogleIABManager.purchaseCompleteAwaitingVerificationEvent (json, signature);
 		}
