@@ -1,8 +1,10 @@
 // Starts the game outside Unity and does the engine's part: loads "Menus", then reads the player's
 // taps, hits and waits from standard input, one command a line, and runs the frames.
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -40,7 +42,13 @@ public static class Program
 				target.SendMessage (words [2], words.Length > 3 ? Argument (words [3]) : null);
 			break;
 		case "wait":
-			UnityHost.Run (float.Parse (words [1], CultureInfo.InvariantCulture));
+			// As Unity does, the frames keep to the clock: a thirtieth of a second each, until that much real time has passed.
+			float seconds = float.Parse (words [1], CultureInfo.InvariantCulture);
+			Stopwatch clock = Stopwatch.StartNew ();
+			for (int frame = 1; clock.Elapsed.TotalSeconds < seconds; frame++) {
+				UnityHost.RunFrame (1f / 30f);
+				Thread.Sleep (Math.Max (0, (int)(frame * 1000L / 30 - clock.ElapsedMilliseconds)));
+			}
 			break;
 		case "show":
 			foreach (GameObject go in UnityHost.objects.Where (g => g.name == words [1]).ToList ())

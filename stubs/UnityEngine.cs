@@ -332,7 +332,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs frames of a thirtieth of a second for that much real time.</summary>
+		/// <summary>Runs frames of a thirtieth of a second for that much game time, as fast as the machine can.</summary>
 		public static void Run (float seconds)
 		{
 			for (float t = 0; t < seconds - 0.001f; t += 1f / 30f)
