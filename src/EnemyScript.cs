@@ -499,6 +499,7 @@ public class EnemyScript : MonoBehaviour
 
 	void stopMovement ()
 	{
+		StopCoroutine ("planeStraightRoutine");
 		// The two movers are told apart only by whether a NavMeshAgent was found.
 		if (self != null) {
 			StopCoroutine ("moveToTargetNavMesh");

@@ -76,6 +76,7 @@ public class LevelSelection : MonoBehaviour {
 			} else if (i > currentLevel % 21 - 1) {
 				levels[i].GetComponent<tk2dSprite>().SetSprite(1);
 				levels[i].GetComponent<Collider>().enabled = false;
+				LevelsText[i].gameObject.SetActive(false);
 			}
 		}
     }

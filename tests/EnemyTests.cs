@@ -94,7 +94,8 @@ public class EnemyTests
 		EnemyScript plane = spawn.enemies [1];
 		plane.isPlane = true;
 		plane.movementSpeed = 10f;
-		plane.planeFireDistance = 0f;
+		plane.planeFireDistance = 20f;
+		plane.fireDistance = 30f;
 		plane.planeReturnDistance = 1000f;
 		spawn.enemies = spawn.enemies.Append (Scenes.Enemy ("Walker", false, false)).ToArray ();
 		spawn.spawnPoints = spawn.spawnPoints.Append (spawn.spawnPoints [2]).ToArray ();
@@ -105,6 +106,11 @@ public class EnemyTests
 		Assert.InRange (Vector3.Distance (plane.transform.position, new Vector3 (-10, 0, 25)), 4f, 10.1f);
 		Assert.Equal (0, plane.transform.position.y);
 		Assert.Equal (55, Game.Obj ("Walker").transform.position.y);
+
+		// A plane shot down before it came within firing distance flies and fires no more.
+		plane.setDamage (1000f);
+		UnityHost.Run (1.5f);
+		Assert.Equal (100, Game.Get<PlayerScript> ("Player").getHealth ());
 	}
 
 	[Fact]
