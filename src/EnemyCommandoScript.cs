@@ -24,9 +24,8 @@ public class EnemyCommandoScript : EnemyScript
 		if(!PreferenceManager.IsEnemey2){
 			PreferenceManager.IsEnemey2 = true;
 			Debug.Log("For 1st Time" + this.gameObject.name);
-			HudScript thishudScript = Methods.getHud();
 			Constants.NEW_UNIT_NAME = "Rocket Enemy";
-			thishudScript.onNewUnitSpawn();
+			Methods.getHud().onNewUnitSpawn();
 		}
 	}
 

@@ -286,7 +286,6 @@ public class EnemyScript : MonoBehaviour
 	IEnumerator planeStraightRoutine ()
 	{
 		customLookAt ();
-		Vector3 startPos = transform.position;
 		float distance = Vector3.Distance (transform.position, target.transform.position);
 		bool hasFired = false;
 
@@ -626,7 +625,6 @@ public class EnemyScript : MonoBehaviour
 
 	public virtual void OnGunFired ()
 	{
-		Vector3 player = new Vector3 (playerScript.transform.position.x, playerScript.transform.position.y, playerScript.transform.position.z);
 	}
 
 	public virtual void OnStartingFire ()

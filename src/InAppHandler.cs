@@ -345,8 +345,6 @@ public class InAppHandler : MonoBehaviour
     }
 
     void updateLocalCurrency(string productId){
-        string currentLevel = Constants.CurrentLevel.ToString();
-
         SingeltonBase<GAManager>.Instance.LogDesignEvent(Constants.EventStringStore + "Success");
         Constants.EventStringStore = "Level" + Constants.CurrentLevel + ":" + "Store" + ":";
 

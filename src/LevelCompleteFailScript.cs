@@ -134,7 +134,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 
 		// Shows the stored level number minus one, because the stored number already points to the
 		// next level.
-		txtLevel.text = ((PreferenceManager.getLevelNumber ()-1)).ToString();
+		txtLevel.text = (PreferenceManager.getLevelNumber ()-1).ToString();
 		txtScore.text = getScore().ToString();
 		txtHeadshots.text = Constants.HeadShots.ToString();
 
@@ -164,7 +164,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 			// A level-up also refills energy, so the bars are refreshed again after the refill.
 			levelUpScreen.SetActive(true);
 			// Animate Text
-			int val = (PreferenceManager.getXpLevel() + 1);
+			int val = PreferenceManager.getXpLevel() + 1;
 			
 			Methods.AnimateTextRealTime(this,txtLevelCount,0,val,0.2f);
 			txtLevelCount.text =""+val;
@@ -222,7 +222,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 	/// 20 s or less gives gold, 32 s or less gives silver, and anything longer gives bronze.
 	/// </summary>
 	private Constants.Medals calculateMedals(float levelTime){
-		float timeForAllKills = ((Constants.totalEnemies) * Constants.TIME_PER_KILL);
+		float timeForAllKills = Constants.totalEnemies * Constants.TIME_PER_KILL;
 		float min50val = Mathf.Ceil (timeForAllKills * 0.5f);
 		float min80val = Mathf.Ceil (timeForAllKills * 0.8f);
 		if(levelTime <= min50val)
@@ -267,13 +267,11 @@ public class LevelCompleteFailScript : MonoBehaviour {
 			print("Remaining : "+Constants.total_kill);
 			// Timed missions score 50 per kill; other missions score 50 per enemy no longer
 			// remaining, for example 12 enemies with 2 left gives 500.
-			int number = Constants.total_kill * 50;
-            return number;
+			return Constants.total_kill * 50;
 		}else{
 			print("Total : "+ Constants.totalEnemies);
 			print("Remaining : "+LMC.g_enemyUnitsRemaining);
-			int number = (Constants.totalEnemies - LMC.g_enemyUnitsRemaining) * 50;
-            return number;
+			return (Constants.totalEnemies - LMC.g_enemyUnitsRemaining) * 50;
 		}
 	}
 	// Sliding
@@ -341,7 +339,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 		LeanTween.scale(CoinImage,Vector3.one*2,ObjectsAnimDuration).setOnComplete(()=>{
 			// Only the coin image tween continues to the cash animation; the value-text tween
 			// triggers the ad, so both start in parallel.
-			LeanTween.scale(CoinImage,Vector3.one,ObjectsAnimDuration).setUseEstimatedTime(true).setOnComplete(CashAnim).setUseEstimatedTime(true);
+			LeanTween.scale(CoinImage,Vector3.one,ObjectsAnimDuration).setUseEstimatedTime(true).setOnComplete(CashAnim);
 		}).setUseEstimatedTime(true);
 
 		LeanTween.scale(CoinValueText,Vector3.one*2,ObjectsAnimDuration).setOnComplete(()=>{
@@ -359,7 +357,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 	/// </summary>
 	private void animDone(){
 		DestroyText[counter].SetActive(true);
-		LeanTween.scale(DestroySections[counter].gameObject, new Vector3(1, 1, 1), 0.1f).setUseEstimatedTime(true);
+		LeanTween.scale(DestroySections[counter], new Vector3(1, 1, 1), 0.1f).setUseEstimatedTime(true);
 		counter++;
 	}
 	
@@ -396,13 +394,12 @@ public class LevelCompleteFailScript : MonoBehaviour {
 			SingeltonBase<GAManager>.Instance.LogDesignEvent("Level"+Constants.CurrentLevel+":Fail");
 			Methods.playSound(failSound);
 			coinPoints = 0;
-			WinText.gameObject.SetActive(false);
+			WinText.SetActive(false);
 			btnRetry.SetActive(true);
 			btnContinue.SetActive(false);
 			SkipPrice.text = Constants.SkipPrice.ToString();
 			btnSkipLevel.SetActive(true);
 			FailText.SetActive(true);
-			WinText.gameObject.SetActive(false);
 			CoinsText.text = coinPoints.ToString();
 			
 			
@@ -422,8 +419,8 @@ public class LevelCompleteFailScript : MonoBehaviour {
 			
 			SingeltonBase<GAManager>.Instance.LogDesignEvent("Level"+Constants.CurrentLevel+":Success");
 			Methods.playSound(completeSound);
-			WinText.gameObject.SetActive(true);
-			FailText.gameObject.SetActive(false);
+			WinText.SetActive(true);
+			FailText.SetActive(false);
 			btnRetry.SetActive(false);
 			btnContinue.SetActive(true);
 			btnSkipLevel.SetActive(false);
@@ -537,7 +534,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 	
 	void animateText(TextMesh txt,float val){
 		
-		LeanTween.value(this.gameObject,valueChanged,0,val,2).setUseEstimatedTime(true).setOnUpdateParam(txt).setDelay(1);;
+		LeanTween.value(this.gameObject,valueChanged,0,val,2).setUseEstimatedTime(true).setOnUpdateParam(txt).setDelay(1);
 		
 	}
     public void OnSkipLevel() {
@@ -580,9 +577,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
 		// result screen.
 		for(int i=0;i<ens.Length;i++) {
 			AudioSource[] audios = ens[i].GetComponents<AudioSource>();
-			int j = 0;
-
-			for(j=0;j<audios.Length;j++) {
+			for(int j=0;j<audios.Length;j++) {
 				Methods.stopSound(audios[j]);
 			}
 		}

@@ -56,14 +56,14 @@ public class LevelSelection : MonoBehaviour {
 		}
 		// levels and LevelsText must each hold at least 20 entries.
 		for (int i = 0; i < 20; i++) {
-			// currentLevel is already 1-20, so the % 21 has no effect. Earlier levels are shown as
-			// done, the current level gets the dot, and later levels are locked.
-			if (i < currentLevel % 21 - 1) {
+			// Earlier levels are shown as done, the current level gets the dot, and later levels are
+			// locked.
+			if (i < currentLevel - 1) {
 				levels[i].GetComponent<Collider>().enabled = false;
 				levels[i].GetComponent<tk2dSprite>().SetSprite(9);
 				LevelsText[i].gameObject.SetActive(true);
 				levels[i].GetComponent<Collider>().enabled = true;
-			} else if (i == currentLevel % 21 - 1) {
+			} else if (i == currentLevel - 1) {
 				LevelsText[i].gameObject.SetActive(true);
 				levels[i].GetComponent<Collider>().enabled = true;
 				levels[i].GetComponent<tk2dSprite>().SetSprite(9);
@@ -73,7 +73,7 @@ public class LevelSelection : MonoBehaviour {
 				Dot.transform.position = levels[i].transform.position;
 				LeanTween.moveLocalZ(Dot, -1, 0.2f);
 				Dot.SetActive(true);
-			} else if (i > currentLevel % 21 - 1) {
+			} else if (i > currentLevel - 1) {
 				levels[i].GetComponent<tk2dSprite>().SetSprite(1);
 				levels[i].GetComponent<Collider>().enabled = false;
 				LevelsText[i].gameObject.SetActive(false);
