@@ -26,7 +26,7 @@ public class EnemyScript : MonoBehaviour
 
 	private bool isAlive;
 	private Transform targetTransform;
-	private NavMeshAgent self;
+	private NavMeshAgent agent;
 	const float EXIT_DISTANCE_OFFSET = 5.0f;
 	private float distance;
 	public float fireRate;
@@ -104,12 +104,12 @@ public class EnemyScript : MonoBehaviour
 		orignalStopDistance = pStopDistamce;
 
 
-		if (self == null)
-			self = gameObject.GetComponent<NavMeshAgent> ();
+		if (agent == null)
+			agent = gameObject.GetComponent<NavMeshAgent> ();
 
 		// Death turns the agent off; a new life turns it back on, so the movers can walk it.
-		if (self != null)
-			self.enabled = true;
+		if (agent != null)
+			agent.enabled = true;
 
 		// OnTriggerEnter, startFire and the PAB routines read playerScript in every mission; in a
 		// PointAtoB mission the target is the exit.
@@ -157,7 +157,7 @@ public class EnemyScript : MonoBehaviour
 		yield return new WaitForSeconds (movementTime);
 		if (!isAlive)
 			yield break;
-		string mover = self != null ? "NavMesh" : "Simple";
+		string mover = agent != null ? "NavMesh" : "Simple";
 		if (isPlane)
 			StartCoroutine ("planeStraightRoutine");
 		else if (Constants.currentMissionType == Constants.MissionType.PointAtoB)
@@ -220,13 +220,13 @@ public class EnemyScript : MonoBehaviour
 							
 							anim.setAnimState (0);
 						}
-						if (gameObject.activeSelf && self.enabled) {
-							self.destination = targetTransform.position;
+						if (gameObject.activeSelf && agent.enabled) {
+							agent.destination = targetTransform.position;
 						}
 					} else {
 						anim.setAnimState (1);
 						if (!PreferenceManager.getGameTutorialShowin ()) {
-							self.enabled = false;
+							agent.enabled = false;
 						}
 						if (!isFiring) {
 							if (!isTank) {
@@ -463,8 +463,8 @@ public class EnemyScript : MonoBehaviour
 				transform.collider.enabled = false;
 				stopFiring ();
 				stopMovement ();
-				if (self != null) {
-					self.enabled = false;
+				if (agent != null) {
+					agent.enabled = false;
 				}
 				float FiredDist = Vector3.Distance (playerScript.gameObject.transform.position, this.gameObject.transform.position);
 				// Kills made from over 35 units away show the distance-shot banner.
@@ -500,7 +500,7 @@ public class EnemyScript : MonoBehaviour
 	{
 		StopCoroutine ("planeStraightRoutine");
 		// The two movers are told apart only by whether a NavMeshAgent was found.
-		if (self != null) {
+		if (agent != null) {
 			StopCoroutine ("moveToTargetNavMesh");
 		} else {
 			StopCoroutine ("moveToTargetSimple");
@@ -676,7 +676,7 @@ public class EnemyScript : MonoBehaviour
 		float distance = Vector3.Distance(this.transform.position, targetTransform.position);
 		while (!playerScript.isPlayerDead () && isAlive && !Constants.hasGameplayStopped) {
 			yield return new WaitForEndOfFrame ();
-			self.destination = targetTransform.position;
+			agent.destination = targetTransform.position;
 			// Distance is checked before being refreshed, so recycling reacts to the previous
 			// frame's position.
 			if (distance <= EXIT_DISTANCE_OFFSET) {
@@ -685,7 +685,7 @@ public class EnemyScript : MonoBehaviour
 			distance = Vector3.Distance (this.transform.position, targetTransform.position);
 			yield return Methods._sync (this);
 		}
-		self.Stop ();
+		agent.Stop ();
 	}
 
 	IEnumerator PABmoveToTargetSimple () {

@@ -11,7 +11,7 @@ public class GameIntro : MonoBehaviour
 	public CNJoystick moveJoystick;
 	public CNJoystick rotateJoyStick;
 	public tk2dButton fireButton;
-	private bool Screen2 = false;
+	private bool isRotateStepStarted = false;
 
 
 	void Start ()
@@ -77,9 +77,9 @@ public class GameIntro : MonoBehaviour
 	{
 		if (screen1.activeSelf) {
 			StartCoroutine (screen1RoutineFalse ());
-			// The Screen2 flag keeps the rotate step, its event and its timer to a single run.
-			if(!Screen2){
-				Screen2 = true;
+			// isRotateStepStarted keeps the rotate step, its event and its timer to a single run.
+			if(!isRotateStepStarted){
+				isRotateStepStarted = true;
 				StartCoroutine (screen2Routine ());
 				Constants.EventStringTutorial=Constants.EventStringTutorial+":JoyStickRotate";
 				GAManager.Instance.LogDesignEvent(Constants.EventStringTutorial);

@@ -61,8 +61,8 @@ public class InAppScreenHandler : MonoBehaviour {
 	/// Any completed cash or coin purchase reloads both labels, since the shown balances are read
 	/// back from stored preferences.
 	/// </summary>
-	private void updateCash(int c){
-		MonoBehaviour.print ("Coins bought" + c);
+	private void updateCash(int amount){
+		MonoBehaviour.print ("Coins bought" + amount);
 		reloadCash ();
 
 	}
